@@ -1,0 +1,11 @@
+namespace ReversiMachine
+{
+    interface Agent
+    {
+        byte GetStone();
+        void Init();
+        bool Act(BoardState s);
+        int Learn();
+        double GetAscendantRate();
+    }
+}
