@@ -87,14 +87,14 @@ namespace ReversiMachine
                     0<=j && j<Height)
                     return M[i][j];
                 else
-                    return Consts.OUT_OF_RANGE;
+                    return Stone.WALL;
             }
             set
             {
                 switch (value)
                 {
-                    case Consts.BLACK:
-                    case Consts.WHITE:
+                    case Stone.BLACK:
+                    case Stone.WHITE:
                         M[i][j] = value;
                         break;
                     default:
@@ -112,8 +112,8 @@ namespace ReversiMachine
                     M[i][j] = 0;
                 }
             }
-            M[3][3] = M[4][4] = Consts.WHITE;
-            M[4][3] = M[3][4] = Consts.BLACK;
+            M[3][3] = M[4][4] = Stone.WHITE;
+            M[4][3] = M[3][4] = Stone.BLACK;
         }
 
         public void UpdateCode()
@@ -350,7 +350,7 @@ namespace ReversiMachine
         }
         public bool CanPut(int i, int j, byte stone)
         {
-            if (M[i][j] != Consts.EMPTY)
+            if (M[i][j] != Stone.NULL)
                 return false;
             byte reverse = Stone.TurnOver[stone];
             if (CanPutR(i, j, stone, reverse))
@@ -417,10 +417,10 @@ namespace ReversiMachine
                     {
                         switch (M[i][j])
                         {
-                            case Consts.BLACK:
+                            case Stone.BLACK:
                                 ++tmp_black;
                                 break;
-                            case Consts.WHITE:
+                            case Stone.WHITE:
                                 ++tmp_white;
                                 break;
                             default:
@@ -434,10 +434,10 @@ namespace ReversiMachine
                     }
                 });
             if (black > white)
-                return Consts.BLACK;
+                return Stone.BLACK;
             if (white > black)
-                return Consts.WHITE;
-            return Consts.EMPTY;
+                return Stone.WHITE;
+            return Stone.NULL;
         }
     }
 }
