@@ -74,10 +74,10 @@ namespace ReversiMachine
                 logListBox.Items.Clear();
                 foreach (var pos in Log.Ls)
                     logListBox.Items.Add(pos.X + ", " + pos.Y);
+                boardPanel.Invalidate();
                 if (CanMove(Stone.WHITE))
                 {
                     statusLabel.Text = status + "Your turn.";
-                    boardPanel.Invalidate();
                     return;
                 }
                 if (!CanMove(Stone.BLACK))
@@ -94,7 +94,6 @@ namespace ReversiMachine
                 statusLabel.Text = status + "Draw.";
             Machine.Learn();
             Machine = null;
-            boardPanel.Invalidate();
         }
 
         private void boardPanel_Paint(object sender, PaintEventArgs e)
