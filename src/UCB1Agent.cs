@@ -12,7 +12,7 @@ namespace ReversiMachine
         public double UCB1;
         public void UpdateUCB1(int N)
         {
-            UCB1 = X + 10.0 * Math.Sqrt(2.0 * (Math.Log(2.0, N)) / Cnt);
+            UCB1 = X + 10.0 * Math.Sqrt(2.0 * (Math.Log(N)) / Cnt);
         }
     }
     class UCB1Agent : Agent
@@ -27,8 +27,8 @@ namespace ReversiMachine
             OwnStone = stonecolor;
             Rand = new Random();
 
-            P1 = new RandamAgent(stonecolor);
-            P2 = new RandamAgent(Stone.TurnOver[stonecolor]);
+            P1 = new RandamAgent(Stone.BLACK);
+            P2 = new RandamAgent(Stone.WHITE);
         }
         public void Init()
         {
@@ -106,11 +106,11 @@ namespace ReversiMachine
                 {
                     BoardState s1 = s.Clone();
                     int choice = k % (A.Count);
-                    Children[choice].Cnt++;
                     s1.Put(A[choice].X, A[choice].Y, OwnStone);
                     bool IsWin = PlayOut(s1);
                     lock (this)
                     {
+                        Children[choice].Cnt++;
                         int cnt = Children[choice].Cnt;
                         if (IsWin)
                         {
@@ -171,7 +171,7 @@ namespace ReversiMachine
         }
         public bool PlayOut(BoardState s)
         {
-            byte currentStone = P2.GetStone();
+            byte currentStone = Stone.TurnOver[OwnStone];
             bool p1 = true, p2 = true;
             while (p1 || p2)
             {

@@ -48,11 +48,11 @@ namespace ReversiMachine
                 {
                     if (this.Stn == OwnStone)
                     {
-                        child.UCB1 = child.X + C * Math.Sqrt(2.0 * (Math.Log(2.0, N)) / child.N);
+                        child.UCB1 = child.X + C * Math.Sqrt(2.0 * (Math.Log(N)) / child.N);
                     }
                     else
                     {
-                        child.UCB1 = -child.X + C * Math.Sqrt(2.0 * (Math.Log(2.0, N)) / child.N);
+                        child.UCB1 = -child.X + C * Math.Sqrt(2.0 * (Math.Log(N)) / child.N);
                     }
                 }
                 else
@@ -177,8 +177,8 @@ namespace ReversiMachine
         public bool PlayOut(BoardState s, byte currentStone)
         {
             bool p1 = true, p2 = true;
-            Agent A = new RandamAgent(OwnStone);
-            Agent B = new RandamAgent(Stone.TurnOver[OwnStone]);
+            Agent A = new RandamAgent(Stone.BLACK);
+            Agent B = new RandamAgent(Stone.WHITE);
             while (p1 || p2)
             {
                 switch (currentStone)

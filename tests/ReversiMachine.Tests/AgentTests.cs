@@ -74,5 +74,38 @@ namespace ReversiMachine.Tests
             Assert.InRange(a.GetAscendantRate(), 0.0, 1.0);
             AssertNoMove(a);
         }
+
+        [Fact]
+        public void ExplorationBonusGrowsWithParentVisits()
+        {
+            var few = new UCBNode { Cnt = 1 };
+            var many = new UCBNode { Cnt = 1 };
+            few.UpdateUCB1(10);
+            many.UpdateUCB1(1000);
+            Assert.True(many.UCB1 > few.UCB1);
+
+            var root = new UCTNode(1, Stone.BLACK);
+            root.Children[0].N = 1;
+            root.N = 10;
+            root.DeepUpdateUCB1(Stone.BLACK);
+            double bonus = root.Children[0].UCB1;
+            root.N = 1000;
+            root.DeepUpdateUCB1(Stone.BLACK);
+            Assert.True(root.Children[0].UCB1 > bonus);
+        }
+
+        [Fact]
+        public void WhiteAgentsPlayOutWithTheRightColourToMove()
+        {
+            // The side to move takes the whole row.
+            var s = new BoardState();
+            s.M[1][0] = Stone.BLACK;
+            s.M[2][0] = Stone.WHITE;
+            s.UpdateCode();
+            Assert.False(new UCB1Agent(Stone.WHITE).PlayOut(s.Clone()));
+            var uct = new UCTAgent(new PlayLog(), Stone.WHITE);
+            Assert.False(uct.PlayOut(s.Clone(), Stone.BLACK));
+            Assert.True(uct.PlayOut(s.Clone(), Stone.WHITE));
+        }
     }
 }
