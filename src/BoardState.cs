@@ -17,54 +17,22 @@ namespace ReversiMachine
 
         static BoardState()
         {
-            {
-                Shift.Add(Direction.U, (ref int i, ref int j) => ++j);
-            }
-            {
-                Shift.Add(Direction.D, (ref int i, ref int j) => --j);
-            }
-            {
-                Shift.Add(Direction.R, (ref int i, ref int j) => ++i);
-            }
-            {
-                Shift.Add(Direction.L, (ref int i, ref int j) => --i);
-            }
-            {
-                Shift.Add(Direction.RU, (ref int i, ref int j) => {++i; ++j;});
-            }
-            {
-                Shift.Add(Direction.RD, (ref int i, ref int j) => {++i; --j;});
-            }
-            {
-                Shift.Add(Direction.LU, (ref int i, ref int j) => {--i; ++j;});
-            }
-            {
-                Shift.Add(Direction.LD, (ref int i, ref int j) => {--i; --j;});
-            }
-            {
-                InvShift.Add(Direction.U, (ref int i, ref int j) => --j);
-            }
-            {
-                InvShift.Add(Direction.D, (ref int i, ref int j) => ++j);
-            }
-            {
-                InvShift.Add(Direction.R, (ref int i, ref int j) => --i);
-            }
-            {
-                InvShift.Add(Direction.L, (ref int i, ref int j) => ++i);
-            }
-            {
-                InvShift.Add(Direction.RU, (ref int i, ref int j) => { --i; --j; });
-            }
-            {
-                InvShift.Add(Direction.RD, (ref int i, ref int j) => { --i; ++j; });
-            }
-            {
-                InvShift.Add(Direction.LU, (ref int i, ref int j) => { ++i; --j; });
-            }
-            {
-                InvShift.Add(Direction.LD, (ref int i, ref int j) => { ++i; ++j; });
-            }
+            Shift.Add(Direction.U, (ref int i, ref int j) => ++j);
+            Shift.Add(Direction.D, (ref int i, ref int j) => --j);
+            Shift.Add(Direction.R, (ref int i, ref int j) => ++i);
+            Shift.Add(Direction.L, (ref int i, ref int j) => --i);
+            Shift.Add(Direction.RU, (ref int i, ref int j) => {++i; ++j;});
+            Shift.Add(Direction.RD, (ref int i, ref int j) => {++i; --j;});
+            Shift.Add(Direction.LU, (ref int i, ref int j) => {--i; ++j;});
+            Shift.Add(Direction.LD, (ref int i, ref int j) => {--i; --j;});
+            InvShift.Add(Direction.U, (ref int i, ref int j) => --j);
+            InvShift.Add(Direction.D, (ref int i, ref int j) => ++j);
+            InvShift.Add(Direction.R, (ref int i, ref int j) => --i);
+            InvShift.Add(Direction.L, (ref int i, ref int j) => ++i);
+            InvShift.Add(Direction.RU, (ref int i, ref int j) => { --i; --j; });
+            InvShift.Add(Direction.RD, (ref int i, ref int j) => { --i; ++j; });
+            InvShift.Add(Direction.LU, (ref int i, ref int j) => { ++i; --j; });
+            InvShift.Add(Direction.LD, (ref int i, ref int j) => { ++i; ++j; });
         }
         public static Dictionary<Direction, ShiftFunc> Shift = new Dictionary<Direction,ShiftFunc>();
         public delegate void ShiftFunc(ref int i, ref int j);
