@@ -77,7 +77,7 @@ namespace ReversiMachine
             {
                 for (int j = 0; j < Height; ++j)
                 {
-                    M[i][j] = 0;
+                    M[i][j] = Stone.NULL;
                 }
             }
             M[3][3] = M[4][4] = Stone.WHITE;
@@ -163,7 +163,7 @@ namespace ReversiMachine
                     return false;
                 o = M[i][j];
             } while (o == reverse);
-            if (o == 0)
+            if (o == Stone.NULL)
                 return false;
             else
                 return true;
@@ -183,7 +183,7 @@ namespace ReversiMachine
                     return false;
                 o = M[i][j];
             } while (o == reverse);
-            if (o == 0)
+            if (o == Stone.NULL)
                 return false;
             else
                 return true;
@@ -203,7 +203,7 @@ namespace ReversiMachine
                     return false;
                 o = M[i][j];
             } while (o == reverse);
-            if (o == 0)
+            if (o == Stone.NULL)
                 return false;
             else
                 return true;
@@ -223,7 +223,7 @@ namespace ReversiMachine
                     return false;
                 o = M[i][j];
             } while (o == reverse);
-            if (o == 0)
+            if (o == Stone.NULL)
                 return false;
             else
                 return true;
@@ -245,7 +245,7 @@ namespace ReversiMachine
                     return false;
                 o = M[i][j];
             } while (o == reverse);
-            if (o == 0)
+            if (o == Stone.NULL)
                 return false;
             else
                 return true;
@@ -267,7 +267,7 @@ namespace ReversiMachine
                     return false;
                 o = M[i][j];
             } while (o == reverse);
-            if (o == 0)
+            if (o == Stone.NULL)
                 return false;
             else
                 return true;
@@ -289,7 +289,7 @@ namespace ReversiMachine
                     return false;
                 o = M[i][j];
             } while (o == reverse);
-            if (o == 0)
+            if (o == Stone.NULL)
                 return false;
             else
                 return true;
@@ -311,7 +311,7 @@ namespace ReversiMachine
                     return false;
                 o = M[i][j];
             } while (o == reverse);
-            if (o == 0)
+            if (o == Stone.NULL)
                 return false;
             else
                 return true;

@@ -7,7 +7,7 @@ namespace ReversiMachine
         public const byte WHITE = 2;
         public const byte WALL = 3;
 
-        public static byte[] TurnOver = new byte[] { 0, Stone.WHITE, Stone.BLACK, Stone.WALL };
+        public static byte[] TurnOver = new byte[] { Stone.NULL, Stone.WHITE, Stone.BLACK, Stone.WALL };
 
         public static ulong[][] Magic = new ulong[][]
         {

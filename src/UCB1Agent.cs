@@ -38,15 +38,15 @@ namespace ReversiMachine
         IList<Pos> GetActionSet(BoardState s, byte stone)
         {
             SortedList<int, Pos> actionset = new SortedList<int, Pos>();
-            System.Threading.Tasks.Parallel.For(0, 8, i =>
+            System.Threading.Tasks.Parallel.For(0, BoardState.Width, i =>
             {
-                for (int j = 0; j < 8; j++)
+                for (int j = 0; j < BoardState.Height; j++)
                 {
                     if (s.CanPut(i, j, stone))
                     {
                         lock (LockForGetActionSet)
                         {
-                            actionset.Add(i * 8 + j, new Pos(i, j));
+                            actionset.Add(i * BoardState.Height + j, new Pos(i, j));
                         }
                     }
                 }
