@@ -12,7 +12,7 @@ namespace ReversiMachine
         public double UCB1;
         public void UpdateUCB1(int N)
         {
-            UCB1 = X + 10.0 * Math.Sqrt(2.0 * (Math.Log(N)) / Cnt);
+            UCB1 = X + 10.0 * Math.Sqrt(2.0 * Math.Log(N) / Cnt);
         }
     }
     class UCB1Agent : Agent
@@ -38,7 +38,7 @@ namespace ReversiMachine
         IList<Pos> GetActionSet(BoardState s, byte stone)
         {
             SortedList<int, Pos> actionset = new SortedList<int, Pos>();
-            System.Threading.Tasks.Parallel.For(0, BoardState.Width, i =>
+            Parallel.For(0, BoardState.Width, i =>
             {
                 for (int j = 0; j < BoardState.Height; j++)
                 {
@@ -102,7 +102,7 @@ namespace ReversiMachine
                     Children[i].UCB1 = 0.0;
                 }
                 int N = 1;
-                System.Threading.Tasks.Parallel.For(0, A.Count * 500, k =>
+                Parallel.For(0, A.Count * 500, k =>
                 {
                     BoardState s1 = s.Clone();
                     int choice = k % (A.Count);
@@ -115,11 +115,11 @@ namespace ReversiMachine
                         if (IsWin)
                         {
                             double alpha = 1.0 / cnt;
-                            Children[choice].X += alpha * ((1.0 - 0.0) - Children[choice].X);
+                            Children[choice].X += alpha * (1.0 - Children[choice].X);
                         } else
                         {
                             double alpha = 1.0 / cnt;
-                            Children[choice].X += alpha * ((0.0 - 0.0) - Children[choice].X);
+                            Children[choice].X += alpha * (0.0 - Children[choice].X);
                         }
                         N++;
                     }

@@ -30,7 +30,7 @@ namespace ReversiMachine
         }
         public UCTNode(UCTNode parent)
         {
-            Stn = ReversiMachine.Stone.TurnOver[parent.Stn];
+            Stn = Stone.TurnOver[parent.Stn];
             N = 0;
             X = 0.0;
             UCB1 = 0.0;
@@ -48,11 +48,11 @@ namespace ReversiMachine
                 {
                     if (this.Stn == OwnStone)
                     {
-                        child.UCB1 = child.X + C * Math.Sqrt(2.0 * (Math.Log(N)) / child.N);
+                        child.UCB1 = child.X + C * Math.Sqrt(2.0 * Math.Log(N) / child.N);
                     }
                     else
                     {
-                        child.UCB1 = -child.X + C * Math.Sqrt(2.0 * (Math.Log(N)) / child.N);
+                        child.UCB1 = -child.X + C * Math.Sqrt(2.0 * Math.Log(N) / child.N);
                     }
                 }
                 else
@@ -89,7 +89,7 @@ namespace ReversiMachine
         IList<Pos> GetActionSet(BoardState s, byte stone)
         {
             SortedList<int, Pos> actionset = new SortedList<int, Pos>();
-            System.Threading.Tasks.Parallel.For(0, BoardState.Width, i =>
+            Parallel.For(0, BoardState.Width, i =>
             {
                 for (int j = 0; j < BoardState.Height; j++)
                 {
@@ -235,7 +235,7 @@ namespace ReversiMachine
                 }
                 boardstatesNum = tempA.Count;
                 int _n = 1;
-                System.Threading.Tasks.Parallel.For(0, paraleCnt, k =>
+                Parallel.For(0, paraleCnt, k =>
                 {
                     BoardState S1 = S.Clone();
                     bool p1win = this.PlayOut(S1, Cur.Stn);
@@ -244,12 +244,12 @@ namespace ReversiMachine
                         if (p1win)
                         {
                             double alpha = 1.0 / (Cur.N - paraleCnt + _n);
-                            Cur.X += alpha * ((1.0) - Cur.X);
+                            Cur.X += alpha * (1.0 - Cur.X);
                         }
                         else
                         {
                             double alpha = 1.0 / (Cur.N - paraleCnt + _n);
-                            Cur.X += alpha * ((0.0) - Cur.X);
+                            Cur.X += alpha * (0.0 - Cur.X);
                         }
                         _n++;
                     }
