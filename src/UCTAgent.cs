@@ -104,7 +104,7 @@ namespace ReversiMachine
             });
             return actionset.Values;
         }
-        int ArgMaxUCB1(UCTNode node, int ActCount)
+        int ArgMaxUCB1(UCTNode node, int actionCount)
         {
             int index = 0;
             double best = node.Children[0].UCB1;
@@ -118,7 +118,7 @@ namespace ReversiMachine
             }
             return index;
         }
-        int ArgMaxX(UCTNode node, int ActCount)
+        int ArgMaxX(UCTNode node, int actionCount)
         {
             int index = 0;
             if (node.Stn == OwnStone)
@@ -135,7 +135,7 @@ namespace ReversiMachine
             }
             else
             {
-                index = Rand.Next() % ActCount;
+                index = Rand.Next() % actionCount;
             }
             return index;
         }
